@@ -1,0 +1,6 @@
+namespace TelviVio
+{
+    public partial class App
+    {
+    }
+}
