@@ -93,7 +93,10 @@ namespace TelviVio
 
         public void OpenFile()
         {
+            // CloseFile clears Filename, so the name is kept across it.
+            string filename = Filename;
             CloseFile();
+            Filename = filename;
 
             try
             {
@@ -109,6 +112,8 @@ namespace TelviVio
 
         public void CloseFile()
         {
+            // Clearing Filename stops file output until a name is set again.
+            Filename = null;
             if (Writer == null)
             {
                 return;
@@ -116,8 +121,6 @@ namespace TelviVio
 
             Writer.Close();
             Writer = null;
-            // Clearing Filename stops file output until a name is set again.
-            Filename = null;
         }
 
         public void Write(SystemIcon icon, TransString message, string param, bool file)
