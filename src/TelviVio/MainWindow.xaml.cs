@@ -127,6 +127,7 @@ namespace TelviVio
             textBoxLogPath.Text = LogPath.Val;
             checkBoxWriteLog.IsChecked = WriteLog.Val;
             textBoxLines.Text = LogLines.Value;
+            Log.SetLines(LogLines.Val);
             checkBoxStartWithSystem.IsChecked = StartWithSystem.Val;
             checkBoxStartWorking.IsChecked = StartWorking.Val;
             checkBoxStartInTray.IsChecked = StartInTray.Val;
