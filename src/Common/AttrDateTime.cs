@@ -22,7 +22,7 @@ namespace Common
 
         public override string ValueToString(DateTime value)
         {
-            return value.ToString(DateTimeFormat());
+            return value.ToString(DateTimeFormat(), CultureInfo.InvariantCulture);
         }
 
         public override DateTime StringToValue(string value)

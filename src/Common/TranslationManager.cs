@@ -54,7 +54,9 @@ namespace Common
                     // stays empty.
                     Native = char.ToUpper(Culture.NativeName[0], Culture).ToString() + Culture.NativeName.Substring(1);
                     English = Culture.EnglishName;
-                    RegionInfo ri = new RegionInfo(Culture.LCID);
+                    // A neutral name has no region, so its specific culture gives it, as "de" gives
+                    // de-DE.
+                    RegionInfo ri = new RegionInfo(CultureInfo.CreateSpecificCulture(name).LCID);
                     // Marks the language whose country matches the current region; "*" selection
                     // picks the first one marked.
                     Region = ri.GeoId == RegionInfo.CurrentRegion.GeoId;

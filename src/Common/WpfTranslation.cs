@@ -351,7 +351,8 @@ namespace Common
                 var control2 = element as ItemsControl;
                 for (int i = 0; i < control2.Items.Count; i++)
                 {
-                    if (IsTransString(control2.Items[i]))
+                    // Items from an ItemsSource are read-only, so they are not taken.
+                    if (control2.ItemsSource == null && IsTransString(control2.Items[i]))
                     {
                         List.Add(new ItemsControl_Item(control2, i));
                     }

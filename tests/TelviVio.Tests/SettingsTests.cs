@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Common;
 using Xunit;
 
@@ -46,7 +48,11 @@ namespace TelviVio.Tests
             first.Folders.Add(new Folder("C:\\Removed", 3, false));
             first.Folders.Add(new Folder("D:\\Downloads", 90, false));
             first.Folders.Elements.RemoveAt(1);
+            // Choosing Thai sets the thread culture to th-TH, whose calendar is 543 years ahead.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
             first.File.SaveSettings();
+            Thread.CurrentThread.CurrentCulture = culture;
 
             Store second = new Store(filename);
             second.File.LoadSettings();
