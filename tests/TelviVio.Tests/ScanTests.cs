@@ -129,6 +129,20 @@ namespace TelviVio.Tests
         }
 
         [Fact]
+        public void OpenFileWhileOpenKeepsTheFile()
+        {
+            Log.Filename = LogPath;
+            Directory.CreateDirectory(Path.GetDirectoryName(LogPath));
+            Log.Write(SystemIcon.Warning, "Deleted", "first", true);
+            Log.OpenFile();
+            Log.Write(SystemIcon.Warning, "Deleted", "second", true);
+            Log.CloseFile();
+
+            Assert.Empty(Logged("Open log file error"));
+            Assert.Equal(2, File.ReadAllLines(LogPath).Length);
+        }
+
+        [Fact]
         public void NothingIsWrittenAfterCloseFile()
         {
             string watched = Path.GetDirectoryName(LogPath);
