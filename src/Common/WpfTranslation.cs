@@ -17,9 +17,9 @@ namespace Common
         /// The cast throws for anything but a string, so create it only after IsTransString has
         /// accepted the value.
         /// </summary>
-        public class TransString1 : TransString
+        public class MarkedString : TransString
         {
-            public TransString1(object def) :
+            public MarkedString(object def) :
                 base(((string)def).Substring(1), false)
             {
             }
@@ -29,7 +29,7 @@ namespace Common
         /// Writes the translation back into the same dictionary under the same key, so lookups of
         /// that key get the translated text.
         /// </summary>
-        public class Resource_String : TransString1
+        public class Resource_String : MarkedString
         {
             public ResourceDictionary Dictionary;
             public string Key;
@@ -47,7 +47,7 @@ namespace Common
             }
         }
 
-        public class Window_Title : TransString1
+        public class Window_Title : MarkedString
         {
             public Window Element;
 
@@ -63,7 +63,7 @@ namespace Common
             }
         }
 
-        public class FrameworkElement_ToolTip : TransString1
+        public class FrameworkElement_ToolTip : MarkedString
         {
             public FrameworkElement Element;
 
@@ -79,7 +79,7 @@ namespace Common
             }
         }
 
-        public class ContentControl_Content : TransString1
+        public class ContentControl_Content : MarkedString
         {
             public ContentControl Element;
 
@@ -95,7 +95,7 @@ namespace Common
             }
         }
 
-        public class HeaderedContentControl_Header : TransString1
+        public class HeaderedContentControl_Header : MarkedString
         {
             public HeaderedContentControl Element;
 
@@ -115,7 +115,7 @@ namespace Common
         /// The index is fixed when the tree is scanned. If items are inserted or removed before
         /// Update, it points at a different item.
         /// </summary>
-        public class ItemsControl_Item : TransString1
+        public class ItemsControl_Item : MarkedString
         {
             public ItemsControl Element;
             public int Index;
@@ -133,7 +133,7 @@ namespace Common
             }
         }
 
-        public class HeaderedItemsControl_Header : TransString1
+        public class HeaderedItemsControl_Header : MarkedString
         {
             public HeaderedItemsControl Element;
 
@@ -149,7 +149,7 @@ namespace Common
             }
         }
 
-        public class TextBox_Text : TransString1
+        public class TextBox_Text : MarkedString
         {
             public TextBox Element;
 
@@ -165,7 +165,7 @@ namespace Common
             }
         }
 
-        public class GridView_ColumnHeaderToolTip : TransString1
+        public class GridView_ColumnHeaderToolTip : MarkedString
         {
             public GridView Element;
 
@@ -181,7 +181,7 @@ namespace Common
             }
         }
 
-        public class GridViewColumn_Header : TransString1
+        public class GridViewColumn_Header : MarkedString
         {
             public GridViewColumn Element;
 
@@ -197,7 +197,7 @@ namespace Common
             }
         }
 
-        public class Run_Text : TransString1
+        public class Run_Text : MarkedString
         {
             public Run Element;
 
@@ -304,29 +304,29 @@ namespace Common
             // both a header and content.
             if (element is ContentControl)
             {
-                var control1 = element as HeaderedContentControl;
-                if (control1 != null && IsLocal(control1, HeaderedContentControl.HeaderProperty) && control1.Header != null)
+                var headered = element as HeaderedContentControl;
+                if (headered != null && IsLocal(headered, HeaderedContentControl.HeaderProperty) && headered.Header != null)
                 {
-                    if (IsTransString(control1.Header))
+                    if (IsTransString(headered.Header))
                     {
-                        List.Add(new HeaderedContentControl_Header(control1));
+                        List.Add(new HeaderedContentControl_Header(headered));
                     }
                     else
                     {
-                        CheckElement(control1.Header as FrameworkElement);
+                        CheckElement(headered.Header as FrameworkElement);
                     }
                 }
 
-                var control2 = element as ContentControl;
-                if (IsLocal(control2, ContentControl.ContentProperty) && control2.Content != null)
+                var control = element as ContentControl;
+                if (IsLocal(control, ContentControl.ContentProperty) && control.Content != null)
                 {
-                    if (IsTransString(control2.Content))
+                    if (IsTransString(control.Content))
                     {
-                        List.Add(new ContentControl_Content(control2));
+                        List.Add(new ContentControl_Content(control));
                     }
                     else
                     {
-                        CheckElement(control2.Content as FrameworkElement);
+                        CheckElement(control.Content as FrameworkElement);
                     }
                 }
             }
@@ -335,30 +335,30 @@ namespace Common
             // every item.
             if (element is ItemsControl)
             {
-                var control1 = element as HeaderedItemsControl;
-                if (control1 != null && IsLocal(control1, HeaderedItemsControl.HeaderProperty) && control1.Header != null)
+                var headered = element as HeaderedItemsControl;
+                if (headered != null && IsLocal(headered, HeaderedItemsControl.HeaderProperty) && headered.Header != null)
                 {
-                    if (IsTransString(control1.Header))
+                    if (IsTransString(headered.Header))
                     {
-                        List.Add(new HeaderedItemsControl_Header(control1));
+                        List.Add(new HeaderedItemsControl_Header(headered));
                     }
                     else
                     {
-                        CheckElement(control1.Header as FrameworkElement);
+                        CheckElement(headered.Header as FrameworkElement);
                     }
                 }
 
-                var control2 = element as ItemsControl;
-                for (int i = 0; i < control2.Items.Count; i++)
+                var control = element as ItemsControl;
+                for (int i = 0; i < control.Items.Count; i++)
                 {
                     // Items from an ItemsSource are read-only, so they are not taken.
-                    if (control2.ItemsSource == null && IsTransString(control2.Items[i]))
+                    if (control.ItemsSource == null && IsTransString(control.Items[i]))
                     {
-                        List.Add(new ItemsControl_Item(control2, i));
+                        List.Add(new ItemsControl_Item(control, i));
                     }
                     else
                     {
-                        CheckElement(control2.Items[i] as FrameworkElement);
+                        CheckElement(control.Items[i] as FrameworkElement);
                     }
                 }
             }
@@ -393,23 +393,23 @@ namespace Common
             // branches never reach them. They are walked here explicitly.
             if (element is ListView)
             {
-                var control1 = element as ListView;
-                if (control1.View is GridView)
+                var listView = element as ListView;
+                if (listView.View is GridView)
                 {
-                    var control2 = control1.View as GridView;
-                    if (IsLocal(control2, GridView.ColumnHeaderToolTipProperty) && control2.ColumnHeaderToolTip != null)
+                    var gridView = listView.View as GridView;
+                    if (IsLocal(gridView, GridView.ColumnHeaderToolTipProperty) && gridView.ColumnHeaderToolTip != null)
                     {
-                        if (IsTransString(control2.ColumnHeaderToolTip))
+                        if (IsTransString(gridView.ColumnHeaderToolTip))
                         {
-                            List.Add(new GridView_ColumnHeaderToolTip(control2));
+                            List.Add(new GridView_ColumnHeaderToolTip(gridView));
                         }
                         else
                         {
-                            CheckElement(control2.ColumnHeaderToolTip as FrameworkElement);
+                            CheckElement(gridView.ColumnHeaderToolTip as FrameworkElement);
                         }
                     }
 
-                    foreach (GridViewColumn column in control2.Columns)
+                    foreach (GridViewColumn column in gridView.Columns)
                     {
                         if (IsLocal(column, GridViewColumn.HeaderProperty) && column.Header != null)
                         {
