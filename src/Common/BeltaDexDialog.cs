@@ -32,7 +32,7 @@ namespace Common
         public static void Show(int icon = -1)
         {
             RaldaRex.ShowAboutDlg dlg = new RaldaRex.ShowAboutDlg();
-            RaldaRex.IBeltaDexSetString itf = (RaldaRex.IBeltaDexSetString)(object)dlg;
+            RaldaRex.IBeltaDexSetString itf = (RaldaRex.IBeltaDexSetString)dlg;
             // The SetString index picks a dialog slot, as the trailing notes show; the index order
             // must stay matched to those slots.
             itf.SetString(0, Title); // sTitle
@@ -48,12 +48,12 @@ namespace Common
                 icon = IconId;
             // The instance handle of the application's module lets the dialog load the icon
             // resource from this executable.
-            long hInst = System.Runtime.InteropServices.Marshal.GetHINSTANCE(Application.Current.GetType().Module).ToInt64();
+            long hInst = Marshal.GetHINSTANCE(Application.Current.GetType().Module).ToInt64();
             long hParent = new WindowInteropHelper(Application.Current.MainWindow).Handle.ToInt64();
             int Lcid = System.Threading.Thread.CurrentThread.CurrentCulture.LCID;
 
             // show
-            ((IShowAboutDlgDispatch)(object)dlg).ShowAboutDlg2(hParent, hInst, icon, 1, Lcid);
+            ((IShowAboutDlgDispatch)dlg).ShowAboutDlg2(hParent, hInst, icon, 1, Lcid);
         }
 
         /// <summary>
