@@ -15,14 +15,14 @@ namespace TelviVio
         /// Each message is a TransString, so it can be translated. ShowState and the log write
         /// these through casts or Log.Write, not as fixed text.
         /// </summary>
-        private static TransString mstart = (TransString)"Program started";
-        private static TransString qDelete = (TransString)"Folder {0} is about to be removed from the list\nDo you wish to continue?";
-        private static TransString mStart = (TransString)"Start";
-        private static TransString mStop = (TransString)"Stop";
-        private static TransString mActive = (TransString)"Folder monitor is active";
-        private static TransString mActivated = (TransString)"Folder monitor is activated";
-        private static TransString mInactive = (TransString)"Folder monitor is deactivated";
-        private static TransString mLast = (TransString)"Last scanning";
+        private static TransString mStarted = "Program started";
+        private static TransString qDelete = "Folder {0} is about to be removed from the list\nDo you wish to continue?";
+        private static TransString mStart = "Start";
+        private static TransString mStop = "Stop";
+        private static TransString mActive = "Folder monitor is active";
+        private static TransString mActivated = "Folder monitor is activated";
+        private static TransString mInactive = "Folder monitor is deactivated";
+        private static TransString mLast = "Last scanning";
 
         private OnlyOne One;
         private Common.NotifyIcon TrayIcon;
@@ -93,7 +93,7 @@ namespace TelviVio
             SetsFile = new SetsFile(settingsName);
             MainPos = new ElemWindowPos(SetsFile, "MainWindow", this);
             SaveColumns = new GridViewColumns(SetsFile, "FoldersColumns", (GridView)listViewFolders.View);
-            Settings = new Elem((Elem)SetsFile, "Settings");
+            Settings = new Elem(SetsFile, "Settings");
             CurrTranslation = new AttrString(Settings, "Translation", "*");
             FolderPath = new AttrString(Settings, "FolderPath", defaultDirectory);
             LogPath = new AttrString(Settings, "LogPath", defaultLogPath);
@@ -109,7 +109,7 @@ namespace TelviVio
 
             Log = new Log();
             Log.SetLines(LogLines.Val);
-            Log.Write(SystemIcon.Information, mstart, null, false);
+            Log.Write(SystemIcon.Information, mStarted, null, false);
 
             SetsFile.LoadSettings();
             // Starting in the tray only hides the window. The tray icon is already visible, so the
@@ -281,7 +281,7 @@ namespace TelviVio
             // A false result means the dialog was cancelled, and nothing is added.
             if (!FolderWindow.Show(folder, true))
                 return;
-            Folders.Add((Elem)folder);
+            Folders.Add(folder);
             listViewFolders.SelectedIndex = Folders.Elements.Count - 1;
         }
 
