@@ -26,8 +26,6 @@ namespace Common
             public bool Current;
             public LanguageEntry(string name, string file)
             {
-                // Region and Current are cleared again after the default-language early return,
-                // with the same values.
                 Region = false;
                 Current = false;
                 Culture = CultureInfo.InvariantCulture;
@@ -44,8 +42,6 @@ namespace Common
                 Native = name;
                 English = "";
                 File = file;
-                Region = false;
-                Current = false;
                 try
                 {
                     Culture = CultureInfo.GetCultureInfo(name);
