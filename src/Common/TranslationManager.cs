@@ -124,8 +124,8 @@ namespace Common
             string path = Subfolders
                 ? string.Format("{0}\\{1}\\{2}.xlang", Path.GetDirectoryName(Filename), CurrentTranslation, Path.GetFileNameWithoutExtension(Filename))
                 : string.Format("{0}\\{2}.{1}.xlang", Path.GetDirectoryName(Filename), CurrentTranslation, Path.GetFileNameWithoutExtension(Filename));
-            Exception err2;
-            return Translation.ReadFromXml(path, out err2);
+            Exception error;
+            return Translation.ReadFromXml(path, out error);
         }
 
         public void ResetTranslation()
@@ -206,14 +206,14 @@ namespace Common
             DefaultItem = Make(DefaultLanguageEntry);
             DefaultItem.Click += Default_Click;
             ContextMenu context = new ContextMenu();
-            MenuItem copy = new MenuItem();
-            copy.Header = "Copy all dictionary to clipboard";
-            copy.Click += copy_AllClick;
-            context.Items.Add(copy);
-            MenuItem copye = new MenuItem();
-            copye.Header = "Copy untranslated entries to clipboard";
-            copye.Click += copy_PartClick;
-            context.Items.Add(copye);
+            MenuItem copyAll = new MenuItem();
+            copyAll.Header = "Copy all dictionary to clipboard";
+            copyAll.Click += copy_AllClick;
+            context.Items.Add(copyAll);
+            MenuItem copyPart = new MenuItem();
+            copyPart.Header = "Copy untranslated entries to clipboard";
+            copyPart.Click += copy_PartClick;
+            context.Items.Add(copyPart);
             // The dictionary copy commands are reachable only by right-clicking the
             // default-language item.
             DefaultItem.ContextMenu = context;
@@ -260,12 +260,12 @@ namespace Common
             BuildTranslations();
             // Items from Index+1 up to the tail are the language items built the last time, and
             // they are removed before the new ones are added.
-            int basel = Math.Min(Index + 1, Item.Items.Count);
-            int count = Math.Max(0, Item.Items.Count - basel - Tail);
+            int first = Math.Min(Index + 1, Item.Items.Count);
+            int count = Math.Max(0, Item.Items.Count - first - Tail);
             // Only the default item is checked here; Make sets the checks of the new items from
             // Current.
             DefaultItem.IsChecked = CurrentTranslation == "";
-            int index = basel;
+            int index = first;
             while (count > 0)
             {
                 Item.Items.RemoveAt(index);
