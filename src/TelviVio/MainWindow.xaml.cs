@@ -303,7 +303,7 @@ namespace TelviVio
             if (index < 0 || index >= Folders.Elements.Count)
                 return;
             // The question's {0} is filled with the folder's path. Cancel keeps the folder.
-            if (!TransMessageBox.ShowOkCancel(SystemIcon.Question, string.Format((string)qDelete, Folders[index].Path.Val), Title))
+            if (!TransMessageBox.ShowOkCancel(SystemIcon.Question, string.Format(qDelete, Folders[index].Path.Val), Title))
                 return;
             Folders.Elements.RemoveAt(index);
         }
